@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class NodeObject : ScriptableObject
+{
+    public List<NodeObject> next;
+}
