@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: vectors, colours, random numbers and curves, written for this project's scripts.
 using System;
-using System.Globalization;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -107,16 +107,12 @@ namespace UnityEngine
         public static bool TryParseHtmlString(string htmlString, out Color color)
         {
             color = Color.clear;
-            if (htmlString == null || !htmlString.StartsWith("#") || !int.TryParse(htmlString.Substring(1), NumberStyles.HexNumber, null, out _))
+            string hex = htmlString != null && htmlString.StartsWith("#") ? htmlString.Substring(1) : "";
+            if ((hex.Length != 3 && hex.Length != 6 && hex.Length != 8) || !hex.All(Uri.IsHexDigit))
             {
                 return false;
             }
-            string hex = htmlString.Substring(1);
             int width = hex.Length == 3 ? 1 : 2;
-            if (hex.Length != 3 && hex.Length != 6 && hex.Length != 8)
-            {
-                return false;
-            }
             float Channel(int i) => i * width < hex.Length
                 ? Convert.ToInt32(width == 1 ? new string(hex[i], 2) : hex.Substring(i * 2, 2), 16) / 255f
                 : 1f;
