@@ -172,6 +172,10 @@ public class GameTests
         var slots = (InventoryItem[])Play.Field(Inventory.Instance, "ItemSlots");
         Assert.Equal(6, slots.Distinct().Count(item => item != null));
         Assert.All(Enumerable.Range(0, 6), i => Assert.Equal(i, slots[i].index));
+        Inventory.Instance.Snatch("rope");
+        Inventory.Instance.Shuffle();
+        Assert.Equal(5, slots.Distinct().Count(item => item != null));
+        Assert.All(Enumerable.Range(0, 6).Where(i => slots[i] != null), i => Assert.Equal(i, slots[i].index));
         var colors = new List<string>();
         foreach (int panel in new[] { 1, 3, 5, 8, 13, 9 })
         {

@@ -181,15 +181,15 @@ public class Inventory : MonoBehaviour
     public void Swap(int firstId, int secondId)
     {
         Debug.Log("swap: " + firstId + " | " + secondId);
-        ItemSlots[firstId].index = secondId;
-        ItemSlots[secondId].index = firstId;
+        if (ItemSlots[firstId] != null) { ItemSlots[firstId].index = secondId; }
+        if (ItemSlots[secondId] != null) { ItemSlots[secondId].index = firstId; }
 
         InventoryItem first = ItemSlots[firstId];
         ItemSlots[firstId] = ItemSlots[secondId];
         ItemSlots[secondId] = first;
 
-        ReturnItem(ItemSlots[firstId]);
-        ReturnItem(ItemSlots[secondId]);
+        if (ItemSlots[firstId] != null) { ReturnItem(ItemSlots[firstId]); }
+        if (ItemSlots[secondId] != null) { ReturnItem(ItemSlots[secondId]); }
     }
 
     public void Shuffle()
