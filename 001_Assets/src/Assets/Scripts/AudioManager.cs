@@ -90,9 +90,9 @@ public class AudioManager : MonoBehaviour
         byte[] data = File.ReadAllBytes(path);
         string dataSTR = Encoding.UTF8.GetString(data);
 
-        AudioData roomdata = JsonUtility.FromJson<AudioData>(dataSTR);
+        AudioData audioData = JsonUtility.FromJson<AudioData>(dataSTR);
 
-        foreach (var item in roomdata.items)
+        foreach (var item in audioData.items)
         {
             AudioClip clip = Resources.Load<AudioClip>(item.audioFile);
 

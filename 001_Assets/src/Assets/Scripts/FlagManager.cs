@@ -11,11 +11,11 @@ public class FlagManager : MonoBehaviour
     [System.Serializable]
     public class FlagsData
     {
-        public TooltipDataItem[] flags;
+        public FlagDataItem[] flags;
     }
 
     [System.Serializable]
-    public class TooltipDataItem
+    public class FlagDataItem
     {
         public string key;
     }
