@@ -43,7 +43,7 @@ public class Dragable : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDrag
     {
       if(enable) 
       {
-        DragableSlots item = null;
+        DragableSlots slot = null;
 
         transform.position = Input.mousePosition - Offset;
 
@@ -52,11 +52,11 @@ public class Dragable : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDrag
 
         foreach (RaycastResult result in hitresult)
         {
-            item = result.gameObject.GetComponent<DragableSlots>();
+            slot = result.gameObject.GetComponent<DragableSlots>();
 
-            if (item != null)
+            if (slot != null)
             {
-                item.recieveDragable(this);
+                slot.recieveDragable(this);
                 return;
             }
         }
