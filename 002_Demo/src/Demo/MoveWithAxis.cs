@@ -21,11 +21,11 @@ namespace Poultry
                 mappings = new AxisMapping[] {
                     new AxisMapping {
                         axis = "Horizontal",
-                        direction = new Vector3 ( 1.0f,  0.0f,  0.0f )
+                        direction = Vector3.right
                     },
                     new AxisMapping {
                         axis = "Vertical",
-                        direction = new Vector3 ( 0.0f,  1.0f,  0.0f )
+                        direction = Vector3.up
                     }
                 };
             }
@@ -35,7 +35,7 @@ namespace Poultry
 
         private void Update()
         {
-            Vector3 dir = new Vector3(0.0f, 0.0f, 0.0f);
+            Vector3 dir = Vector3.zero;
             foreach(AxisMapping mapping_i in mappings)
             {
                 dir += mapping_i.direction * Input.GetAxis(mapping_i.axis);
